@@ -192,7 +192,7 @@ namespace FireFormData.Forms2026
                     command.Transaction = _transaction;
                 }
                 command.Connection = _connection;
-                command.CommandType = CommandType.StoredProcedure;
+                command.CommandType = CommandType.Text;
                 command.CommandText = sql;
                 var dataTable = GetDataIntoTableValue(dataItems);
                 var sqlparm = new SqlParameter("@rows", SqlDbType.Structured);
@@ -490,7 +490,7 @@ namespace FireFormData.Forms2026
                     command.Transaction = transaction;
                 }
                 command.Connection = connection;
-                command.CommandType = CommandType.StoredProcedure;
+                command.CommandType = CommandType.Text;
                 command.CommandText = sql;
                 var dataTable = GetDataIntoTableValue(dataItems);
                 var sqlparm = new SqlParameter("@rows", SqlDbType.Structured);
