@@ -27,11 +27,10 @@ namespace FireFormPDF.Forms2026
 		{
 				public const string RESOURCE_NAME    = "aab13579-77c6-489e-aeb2-6bedcd85adf0";
 				/// <summary>
-				/// With zero forms per page, the same-recipient path adds no fields to any page.
-				/// The other path puts each record on its own page with the suffix 1, because 1
-				/// &gt;= 0 closes the page after every record.
+				/// The back of the two-slot 5151 sheet, so two forms per page like its front
+				/// (Print_5151_1098_RevApr2025_OUPUT): one back page for every two records.
 				/// </summary>
-				public const int FORMS_PER_PAGE      = 0;
+				public const int FORMS_PER_PAGE      = 2;
 
 				public List<IForm1098> ExtractOperableItems(List<object> objects)
 				{
