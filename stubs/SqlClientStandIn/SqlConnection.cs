@@ -28,12 +28,10 @@ namespace System.Data.SqlClient
             return new SqlTransaction(Inner.BeginTransaction());
         }
 
-        public void Close() => Inner.Close();
-
         public void Dispose() => Inner.Dispose();
     }
 
-    public sealed class SqlTransaction : IDisposable
+    public sealed class SqlTransaction
     {
         internal readonly SqliteTransaction Inner;
 
@@ -42,10 +40,6 @@ namespace System.Data.SqlClient
             Inner = inner;
         }
 
-        public void Commit() => Inner.Commit();
-
         public void Rollback() => Inner.Rollback();
-
-        public void Dispose() => Inner.Dispose();
     }
 }

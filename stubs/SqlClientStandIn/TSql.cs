@@ -179,7 +179,7 @@ namespace System.Data.SqlClient
 
         /// <summary>
         /// A value read from SQLite, as SqlClient returns a column of this SQL Server type. Decimals
-        /// were rounded to their scale on the way in.
+        /// were rounded to their scale on the way in; the scale itself is not kept.
         /// </summary>
         internal static object FromStore(object value, string sqlType)
         {
@@ -191,14 +191,12 @@ namespace System.Data.SqlClient
         }
 
         /// <summary>
-        /// Rounds to the scale of decimal(p,s), as SQL Server does, and keeps that many decimals.
+        /// Rounds to the scale of decimal(p,s), as SQL Server does.
         /// </summary>
         private static decimal ToScale(decimal value, string sqlType)
         {
             var scale = Regex.Match(sqlType, @",\s*(\d+)\)");
-            var digits = scale.Success ? int.Parse(scale.Groups[1].Value) : 0;
-            var rounded = Math.Round(value, digits, MidpointRounding.AwayFromZero);
-            return decimal.Parse(rounded.ToString("F" + digits, CultureInfo.InvariantCulture), CultureInfo.InvariantCulture);
+            return Math.Round(value, scale.Success ? int.Parse(scale.Groups[1].Value) : 0, MidpointRounding.AwayFromZero);
         }
 
         private static object Execute(SqlCommand command, string sql, params (string Name, object Value)[] parameters)

@@ -36,6 +36,8 @@ namespace FireForm.Tests
                     Assert.Contains(value, first);
                 }
                 Assert.DoesNotContain("DRAFT", pages[0].Text);
+                // Box 7 is true: its check box, and only that one, is checked.
+                Assert.Equal(1, pages[0].Text.Count(c => c == '✘'));
             }
         }
 

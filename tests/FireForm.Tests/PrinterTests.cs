@@ -16,7 +16,7 @@ namespace FireForm.Tests
     /// </summary>
     public class PrinterTests
     {
-        static readonly string Output = Path.Combine(Environment.GetEnvironmentVariable("HOME"), "PDF");
+        static readonly string Output = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "PDF");
 
         static string PrintedJob(PointF offset, SizeF sizeOffset)
         {
