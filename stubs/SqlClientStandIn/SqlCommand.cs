@@ -45,7 +45,8 @@ namespace System.Data.SqlClient
                 {
                     foreach (var parameter in Parameters.Items.Except(tables))
                     {
-                        command.Parameters.AddWithValue(parameter.ParameterName, parameter.Value ?? DBNull.Value);
+                        // SqlClient takes parameter names with or without the leading "@".
+                        command.Parameters.AddWithValue("@" + parameter.ParameterName.TrimStart('@'), parameter.Value ?? DBNull.Value);
                     }
                     return execute(command);
                 }
@@ -96,9 +97,8 @@ namespace System.Data.SqlClient
 
         public SqlParameter Add(SqlParameter parameter)
         {
-            // SqlClient takes parameter names with or without the leading "@".
-            Items.Add(parameter.ParameterName.StartsWith("@") ? parameter : new SqlParameter("@" + parameter.ParameterName, parameter.SqlDbType) { Value = parameter.Value, TypeName = parameter.TypeName });
-            return Items[Items.Count - 1];
+            Items.Add(parameter);
+            return parameter;
         }
 
         public SqlParameter AddWithValue(string parameterName, object value)
