@@ -55,10 +55,7 @@ namespace System.Data.SqlClient
             {
                 foreach (var table in tables)
                 {
-                    using (var drop = NewCommand($"DROP TABLE IF EXISTS temp.\"{table.ParameterName}\""))
-                    {
-                        drop.ExecuteNonQuery();
-                    }
+                    TSql.DropTableParameter(this, table);
                 }
             }
         }

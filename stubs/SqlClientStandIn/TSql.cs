@@ -37,7 +37,7 @@ namespace System.Data.SqlClient
             foreach (var parameter in tableParameters)
             {
                 // A table-valued parameter is read from its temporary table.
-                sql = Regex.Replace(sql, $@"(?<![""\w]){parameter}\b", $"temp.\"{parameter}\"");
+                sql = Regex.Replace(sql, $@"(?<![""\w]){parameter}\b", TemporaryTable(parameter));
             }
             // UPDATE a SET a.x = ... FROM t a INNER JOIN s b ON ... → UPDATE t AS a SET x = ... FROM s AS b WHERE ...
             var update = Regex.Match(sql, @"^\s*UPDATE\s+(\w+)\s+SET\s+(.*?)\s+FROM\s+(\S+)\s+\1\s+INNER\s+JOIN\s+(\S+)\s+(\w+)\s+ON\s+(.*)$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
@@ -120,8 +120,8 @@ namespace System.Data.SqlClient
             {
                 throw new Exception($"Column, parameter, or variable {parameter.ParameterName}. : Cannot find data type {parameter.TypeName}.");
             }
-            var table = $"temp.\"{parameter.ParameterName}\"";
-            Execute(command, $"DROP TABLE IF EXISTS {table}");
+            var table = TemporaryTable(parameter.ParameterName);
+            DropTableParameter(command, parameter);
             Execute(command, $"CREATE TABLE {table} ({string.Join(", ", columns.Select(c => $"\"{c.Name}\" {c.Type}"))})");
             var rows = (DataTable)parameter.Value;
             using (var insert = command.NewCommand($"INSERT INTO {table} VALUES ({string.Join(", ", columns.Select((c, i) => "@p" + i))})"))
@@ -137,6 +137,16 @@ namespace System.Data.SqlClient
                 }
             }
         }
+
+        internal static void DropTableParameter(SqlCommand command, SqlParameter parameter)
+        {
+            Execute(command, $"DROP TABLE IF EXISTS {TemporaryTable(parameter.ParameterName)}");
+        }
+
+        /// <summary>
+        /// The temporary table that holds a table-valued parameter's rows while its command runs.
+        /// </summary>
+        private static string TemporaryTable(string parameterName) => $"temp.\"{parameterName}\"";
 
         /// <summary>
         /// The CLR type that SqlClient returns for a column of this SQL Server type.

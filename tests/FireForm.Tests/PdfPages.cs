@@ -11,9 +11,11 @@ namespace FireForm.Tests
     /// </summary>
     static class PdfPages
     {
-        public static List<(string Top, string Bottom, string Text)> Read(byte[] pdf)
+        public static List<(string Top, string Bottom, string Text)> Read(Stream pdf)
         {
-            using (var document = DocLib.Instance.GetDocReader(pdf, new PageDimensions(1.0)))
+            var copy = new MemoryStream();
+            pdf.CopyTo(copy);
+            using (var document = DocLib.Instance.GetDocReader(copy.ToArray(), new PageDimensions(1.0)))
             {
                 return Enumerable.Range(0, document.GetPageCount()).Select(index =>
                 {
@@ -47,15 +49,6 @@ namespace FireForm.Tests
                         return System.Drawing.Rectangle.FromLTRB(dark.Min(i => i % width), dark.Min(i => i / width), dark.Max(i => i % width) + 1, dark.Max(i => i / width) + 1);
                     }
                 }).ToList();
-            }
-        }
-
-        public static List<(string Top, string Bottom, string Text)> Read(Stream pdf)
-        {
-            using (var copy = new MemoryStream())
-            {
-                pdf.CopyTo(copy);
-                return Read(copy.ToArray());
             }
         }
     }
