@@ -115,6 +115,7 @@ namespace FireForm.Tests
             Assert.Contains("\"Mortgage_origination_date_\":\"Please enter a date between 1/1/1800 and 12/31/2026 in Box 3.\"", Errors(f => f.Mortgage_origination_date_ = new DateTime(1799, 12, 31)));
             Assert.Contains("in Box 3.", Errors(f => f.Mortgage_origination_date_ = new DateTime(2027, 1, 1)));
             Assert.Equal("{  }", Errors(f => f.Mortgage_origination_date_ = new DateTime(2026, 12, 31)));
+            Assert.Equal("{  }", Errors(f => f.Mortgage_origination_date_ = null));
             Assert.Contains("\"Mortgage_acquisition_date_\":\"Date in Box 11 must be between 1/1/2026 - 12/31/2026 if entered.\"", Errors(f => f.Mortgage_acquisition_date_ = new DateTime(2025, 12, 31)));
 
             // A Box 3 date in 2026 needs a Box 2 above zero, on an original return only.

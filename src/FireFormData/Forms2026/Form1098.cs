@@ -668,7 +668,7 @@ namespace FireFormData.Forms2026
             ValidateTrue(Mortgage_origination_date_.IsBetween("01/01/0001", "01/01/1753"), "Please enter a valid date.", nameof(Mortgage_origination_date_));
             // Box 3 must be empty or fall between 1/1/1800 and 12/31/2026. The rule fails only
             // when a date falls in one of the two bands outside that span.
-            ValidateTrue(Mortgage_origination_date_.IsEmpty() || Mortgage_origination_date_.IsBetween("01/02/1753", "12/31/1799") || Mortgage_origination_date_.IsBetween("01/01/2027", "12/31/9999"), "Please enter a date between 1/1/1800 and 12/31/2026 in Box 3.", nameof(Mortgage_origination_date_));
+            ValidateTrue(!Mortgage_origination_date_.IsEmpty() && (Mortgage_origination_date_.IsBetween("01/02/1753", "12/31/1799") || Mortgage_origination_date_.IsBetween("01/01/2027", "12/31/9999")), "Please enter a date between 1/1/1800 and 12/31/2026 in Box 3.", nameof(Mortgage_origination_date_));
             // Box 2 must be filled in, but a value of 0 counts as entered.
             ValidateTrue(Outstanding_mortgage_.IsEmpty(), "Box 2 is required. Zero is accepted.", nameof(Outstanding_mortgage_));
             // Boxes 7 and 8 exclude each other. When Box 7 is true, the description must be blank.
