@@ -240,10 +240,10 @@ namespace FireFormData.Forms2026
         {
             // The Id column must come back as bigint, since unboxing anything else to long throws
             // InvalidCastException.
-            long searchmvar0 = (long)row[@"Id"];
-            if (_IdDataObjectDict.ContainsKey(searchmvar0))
+            long id = (long)row["Id"];
+            if (_IdDataObjectDict.ContainsKey(id))
             {
-                return _IdDataObjectDict[searchmvar0];
+                return _IdDataObjectDict[id];
             }
             return null;
         }

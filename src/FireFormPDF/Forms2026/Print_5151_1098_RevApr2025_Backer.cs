@@ -63,7 +63,7 @@ namespace FireFormPDF.Forms2026
 					// The vendor/recipient kind selects the path that repeats the same recipient
 					// across every slot of a page. Every other kind packs different recipients
 					// slot by slot.
-					var aux = FillFormsData(fieldData, 
+					var pages = FillFormsData(fieldData, 
                                                 FORMS_PER_PAGE, 
                                                 parameters.FormKind == PrintParameters.FormKindEnum.VendorReciepient,
                                                 parameters.DefaultData);
@@ -78,7 +78,7 @@ namespace FireFormPDF.Forms2026
 
                     // Each element is one page. Pages are applied in the order FillFormsData
                     // returned them.
-                    foreach (List<FieldData> formData in aux)
+                    foreach (List<FieldData> formData in pages)
                         {
                             generator.ApplyDataToPage(formData);
                         }
@@ -109,7 +109,7 @@ namespace FireFormPDF.Forms2026
 					  fieldData.Add (data);
 					}
 
-					var aux = FillFormsData(fieldData, 
+					var pages = FillFormsData(fieldData, 
                                                 FORMS_PER_PAGE, 
                                                 parameters.FormKind == PrintParameters.FormKindEnum.VendorReciepient,
                                                 parameters.DefaultData);
@@ -119,7 +119,7 @@ namespace FireFormPDF.Forms2026
 					Generate generator = new Generate(inputPdfStream, parameters.IsDraft, parameters.PrintType == PrintParameters.PrintTypeEnum.Physical);
 
 
-				    foreach (List<FieldData> formData in aux)
+				    foreach (List<FieldData> formData in pages)
                     {
                         generator.ApplyDataToPage(formData);
                     }
@@ -272,7 +272,7 @@ namespace FireFormPDF.Forms2026
 
 					// With two slots, an odd number of different-recipient records leaves the last
 					// page with slot 1 only.
-					var aux = FillFormsData(fieldData, 
+					var pages = FillFormsData(fieldData, 
                                                 FORMS_PER_PAGE, 
                                                 parameters.FormKind == PrintParameters.FormKindEnum.VendorReciepient,
                                                 parameters.DefaultData);
@@ -281,7 +281,7 @@ namespace FireFormPDF.Forms2026
 					Stream inputPdfStream = thisAssembly.GetManifestResourceStream(RESOURCE_NAME);
 					Generate generator = new Generate(inputPdfStream, parameters.IsDraft, parameters.PrintType == PrintParameters.PrintTypeEnum.Physical);
 
-                    foreach (List<FieldData> formData in aux)
+                    foreach (List<FieldData> formData in pages)
                         {
                             generator.ApplyDataToPage(formData);
                         }
@@ -311,7 +311,7 @@ namespace FireFormPDF.Forms2026
 					  fieldData.Add (data);
 					}
 
-					var aux = FillFormsData(fieldData, 
+					var pages = FillFormsData(fieldData, 
                                                 FORMS_PER_PAGE, 
                                                 parameters.FormKind == PrintParameters.FormKindEnum.VendorReciepient,
                                                 parameters.DefaultData);
@@ -321,7 +321,7 @@ namespace FireFormPDF.Forms2026
 					Generate generator = new Generate(inputPdfStream, parameters.IsDraft, parameters.PrintType == PrintParameters.PrintTypeEnum.Physical);
 
 
-				    foreach (List<FieldData> formData in aux)
+				    foreach (List<FieldData> formData in pages)
                     {
                         generator.ApplyDataToPage(formData);
                     }
@@ -448,7 +448,7 @@ namespace FireFormPDF.Forms2026
 					  fieldData.Add (data);
 					}
 
-					var aux = FillFormsData(fieldData, 
+					var pages = FillFormsData(fieldData, 
                                                 FORMS_PER_PAGE, 
                                                 parameters.FormKind == PrintParameters.FormKindEnum.VendorReciepient,
                                                 parameters.DefaultData);
@@ -457,7 +457,7 @@ namespace FireFormPDF.Forms2026
 					Stream inputPdfStream = thisAssembly.GetManifestResourceStream(RESOURCE_NAME);
 					Generate generator = new Generate(inputPdfStream, parameters.IsDraft, parameters.PrintType == PrintParameters.PrintTypeEnum.Physical);
 
-                    foreach (List<FieldData> formData in aux)
+                    foreach (List<FieldData> formData in pages)
                         {
                             generator.ApplyDataToPage(formData);
                         }
@@ -487,7 +487,7 @@ namespace FireFormPDF.Forms2026
 					  fieldData.Add (data);
 					}
 
-					var aux = FillFormsData(fieldData, 
+					var pages = FillFormsData(fieldData, 
                                                 FORMS_PER_PAGE, 
                                                 parameters.FormKind == PrintParameters.FormKindEnum.VendorReciepient,
                                                 parameters.DefaultData);
@@ -497,7 +497,7 @@ namespace FireFormPDF.Forms2026
 					Generate generator = new Generate(inputPdfStream, parameters.IsDraft, parameters.PrintType == PrintParameters.PrintTypeEnum.Physical);
 
 
-				    foreach (List<FieldData> formData in aux)
+				    foreach (List<FieldData> formData in pages)
                     {
                         generator.ApplyDataToPage(formData);
                     }
@@ -619,7 +619,7 @@ namespace FireFormPDF.Forms2026
 					  fieldData.Add (data);
 					}
 
-					var aux = FillFormsData(fieldData, 
+					var pages = FillFormsData(fieldData, 
                                                 FORMS_PER_PAGE, 
                                                 parameters.FormKind == PrintParameters.FormKindEnum.VendorReciepient,
                                                 parameters.DefaultData);
@@ -628,7 +628,7 @@ namespace FireFormPDF.Forms2026
 					Stream inputPdfStream = thisAssembly.GetManifestResourceStream(RESOURCE_NAME);
 					Generate generator = new Generate(inputPdfStream, parameters.IsDraft, parameters.PrintType == PrintParameters.PrintTypeEnum.Physical);
 
-                    foreach (List<FieldData> formData in aux)
+                    foreach (List<FieldData> formData in pages)
                         {
                             generator.ApplyDataToPage(formData);
                         }
@@ -658,7 +658,7 @@ namespace FireFormPDF.Forms2026
 					  fieldData.Add (data);
 					}
 
-					var aux = FillFormsData(fieldData, 
+					var pages = FillFormsData(fieldData, 
                                                 FORMS_PER_PAGE, 
                                                 parameters.FormKind == PrintParameters.FormKindEnum.VendorReciepient,
                                                 parameters.DefaultData);
@@ -668,7 +668,7 @@ namespace FireFormPDF.Forms2026
 					Generate generator = new Generate(inputPdfStream, parameters.IsDraft, parameters.PrintType == PrintParameters.PrintTypeEnum.Physical);
 
 
-				    foreach (List<FieldData> formData in aux)
+				    foreach (List<FieldData> formData in pages)
                     {
                         generator.ApplyDataToPage(formData);
                     }
