@@ -17,7 +17,7 @@ namespace FireFormData.Forms2026
     [FormYear(2026)]
     [FormType("1098")]
     [DataObject]
-    [DataOperationClassAttribute(typeof(_1098_DatabaseOperations))]
+    [DataOperationClass(typeof(_1098_DatabaseOperations))]
     public class Form1098 : IForm1098, IId, IFormValidation, IFireFormPayer, IFireFormPayerContact, IFireFormPayerNames, IFireFormRecipient, IFireFormRecipientBusinessName
     {
         private string _LENDERS_TIN_;
@@ -58,7 +58,7 @@ namespace FireFormData.Forms2026
         /// Returns a new list on each call, so callers cannot change the shared static array. While
         /// StateFiling is empty, the list is empty.
         /// </summary>
-        public System.Collections.Generic.List<string> StateFilingList()
+        public List<string> StateFilingList()
         {
             return new List<string>(StateFiling);
         }
@@ -679,10 +679,10 @@ namespace FireFormData.Forms2026
             // Box 11 is optional, but any date entered must fall in 2026.
             ValidateTrue(!Mortgage_acquisition_date_.IsEmpty() && !Mortgage_acquisition_date_.IsBetween("01/01/2026", "12/31/2026"), "Date in Box 11 must be between 1/1/2026 - 12/31/2026 if entered.", nameof(Mortgage_acquisition_date_));
             // Box 9 holds at most 4 digits, so 9999 passes and 10000 fails.
-            ValidateTrue(!Number_properties_.IsEmpty() && !Number_properties_.IsLessThan(Convert.ToDecimal(10000)), "Box 9 should only allow up to 4 numeric characters." , nameof(Number_properties_));
+            ValidateTrue(!Number_properties_.IsEmpty() && !Number_properties_.IsLessThan(10000), "Box 9 should only allow up to 4 numeric characters." , nameof(Number_properties_));
             // On an original return, Box 9 must be blank or at least 2, so 1 fails. A corrected
             // return follows the next rule instead, where only values of 0 or below fail.
-            ValidateTrue(!CORRECTED_.IsTrue() && !Number_properties_.IsEmpty() && Number_properties_.IsLessThan(Convert.ToDecimal(2)), "Box 9 must be greater than 1 or blank. " , nameof(Number_properties_));
+            ValidateTrue(!CORRECTED_.IsTrue() && !Number_properties_.IsEmpty() && Number_properties_.IsLessThan(2), "Box 9 must be greater than 1 or blank. " , nameof(Number_properties_));
             ValidateTrue(CORRECTED_.IsTrue() && !Number_properties_.IsEmpty() && !Number_properties_.IsGreaterThan(0), "Box 9 must be greater than zero or blank.", nameof(Number_properties_));
             // This applies only to non-corrected forms whose Box 3 date is in 2026. Box 2 must
             // then be above zero, so a 0 balance fails here even though the required rule accepts

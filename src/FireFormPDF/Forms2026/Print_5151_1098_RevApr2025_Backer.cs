@@ -20,9 +20,9 @@ namespace FireFormPDF.Forms2026
 		/// Fills the "5151-1098-RevApr2025-Backer.pdf" template for 1098 forms of year 2026, either
 		/// to a PDF stream or straight to a printer.
 		/// </summary>
-		[FireFormInterfaces.FormTypeAttribute("1098")]
-		[FormYearAttribute((short)2026)]
-		[PrintAttribute("5151-1098-RevApr2025-Backer.pdf")]
+		[FormType("1098")]
+		[FormYear(2026)]
+		[Print("5151-1098-RevApr2025-Backer.pdf")]
 		public class Print_5151_1098_RevApr2025_Backer : IPrint, IPhysicalPrint
 		{
 				public const string RESOURCE_NAME    = "aab13579-77c6-489e-aeb2-6bedcd85adf0";
@@ -234,9 +234,9 @@ namespace FireFormPDF.Forms2026
 		/// Fills the "5151-1098-RevApr2025-OUPUT.pdf" template with two 1098 forms per page. Field
 		/// names ending in "#" are numbered 1 and 2 by slot.
 		/// </summary>
-		[FireFormInterfaces.FormTypeAttribute("1098")]
-		[FormYearAttribute((short)2026)]
-		[PrintAttribute("5151-1098-RevApr2025-OUPUT.pdf")]
+		[FormType("1098")]
+		[FormYear(2026)]
+		[Print("5151-1098-RevApr2025-OUPUT.pdf")]
 		public class Print_5151_1098_RevApr2025_OUPUT : IPrint, IPhysicalPrint
 		{
 				public const string RESOURCE_NAME    = "39e5d03d-07bd-4641-8853-ebe8886fd1a1";
@@ -412,9 +412,9 @@ namespace FireFormPDF.Forms2026
 		/// <summary>
 		/// Fills the "1098-2026-Backer-FrVwng.pdf" template with one 1098 form per page.
 		/// </summary>
-		[FireFormInterfaces.FormTypeAttribute("1098")]
-		[FormYearAttribute((short)2026)]
-		[PrintAttribute("1098-2026-Backer-FrVwng.pdf")]
+		[FormType("1098")]
+		[FormYear(2026)]
+		[Print("1098-2026-Backer-FrVwng.pdf")]
 		public class Print_1098_2026_Backer_FrVwng : IPrint, IPhysicalPrint
 		{
 				public const string RESOURCE_NAME    = "bf25d555-a84f-43e6-a529-4f6d92429f6e";
@@ -584,9 +584,9 @@ namespace FireFormPDF.Forms2026
 		/// <summary>
 		/// Fills the "1098-2026-FrVwng.pdf" template with one 1098 form per page.
 		/// </summary>
-		[FireFormInterfaces.FormTypeAttribute("1098")]
-		[FormYearAttribute((short)2026)]
-		[PrintAttribute("1098-2026-FrVwng.pdf")]
+		[FormType("1098")]
+		[FormYear(2026)]
+		[Print("1098-2026-FrVwng.pdf")]
 		public class Print_1098_2026_FrVwng : IPrint, IPhysicalPrint
 		{
 				public const string RESOURCE_NAME    = "92debfe1-dc7f-4f84-94d9-bfe73594e92c";
