@@ -129,9 +129,8 @@ namespace FireFormData.Forms2026
         private List<IForm1098> ChangeListType(List<object> objects)
         {
             var type = typeof(IForm1098);
-            var toReturn = objects.Where(q => type.IsAssignableFrom(q.GetType()))
+            return objects.Where(q => type.IsAssignableFrom(q.GetType()))
                 .Select(q => (IForm1098)q).ToList();
-            return toReturn;
         }
 
         /// <summary>
@@ -141,9 +140,8 @@ namespace FireFormData.Forms2026
         public List<object> ExtractOperableItems(List<object> objects)
         {
             var type = typeof(IForm1098);
-            var toReturn = objects.Where(q => type.IsAssignableFrom(q.GetType()))
+            return objects.Where(q => type.IsAssignableFrom(q.GetType()))
                 .ToList();
-            return toReturn;
         }
         
         private void CheckConnection()
@@ -1446,8 +1444,7 @@ namespace FireFormData.Forms2026
             var  sql1 = @"DELETE a ";
             var  sql2 = @"FROM [Forms2026].[1098] a INNER JOIN @rows b ";
             var  sql3 = @"ON a.[Id] = b.Id";
-            var  sql = sql1 + sql2 + sql3;
-            return sql;
+            return sql1 + sql2 + sql3;
         }
 
         /// <summary>

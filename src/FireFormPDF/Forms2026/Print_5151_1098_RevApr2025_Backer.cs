@@ -37,8 +37,7 @@ namespace FireFormPDF.Forms2026
 					var t = typeof (IForm1098);
 					// Keeps only items whose runtime type implements IForm1098, in their original
 					// order. A null entry throws here because GetType is called on it.
-					List<IForm1098> result = objects.Where(q => t.IsAssignableFrom (q.GetType())).Select(q => (IForm1098) q).ToList();
-					return result;
+					return objects.Where(q => t.IsAssignableFrom (q.GetType())).Select(q => (IForm1098) q).ToList();
 				}
 				public Stream         PrintToPDF(List<object> forms, PrintParameters parameters)
 				{
@@ -56,8 +55,7 @@ namespace FireFormPDF.Forms2026
 					  // The item must be the concrete Form1098. Any other IForm1098 gives null
 					  // here, and the next line then throws.
 					  Form1098 real = o as Form1098;
-					  List<FieldData> data = real.ToFieldData();
-					  fieldData.Add (data);
+					  fieldData.Add (real.ToFieldData());
 					}
 
 					// The vendor/recipient kind selects the path that repeats the same recipient
@@ -105,8 +103,7 @@ namespace FireFormPDF.Forms2026
 					foreach (IForm1098 o in operableForms)
 					{
 					  Form1098 real = o as Form1098;
-					  List<FieldData> data = real.ToFieldData();
-					  fieldData.Add (data);
+					  fieldData.Add (real.ToFieldData());
 					}
 
 					var pages = FillFormsData(fieldData, 
@@ -249,8 +246,7 @@ namespace FireFormPDF.Forms2026
 				public List<IForm1098> ExtractOperableItems(List<object> objects)
 				{
 					var t = typeof (IForm1098);
-					List<IForm1098> result = objects.Where(q => t.IsAssignableFrom (q.GetType())).Select(q => (IForm1098) q).ToList();
-					return result;
+					return objects.Where(q => t.IsAssignableFrom (q.GetType())).Select(q => (IForm1098) q).ToList();
 				}
 				public Stream         PrintToPDF(List<object> forms, PrintParameters parameters)
 				{
@@ -266,8 +262,7 @@ namespace FireFormPDF.Forms2026
 					  // Items must be Form1098 itself, because a failed cast gives null and the
 					  // next call throws.
 					  Form1098 real = o as Form1098;
-					  List<FieldData> data = real.ToFieldData();
-					  fieldData.Add (data);
+					  fieldData.Add (real.ToFieldData());
 					}
 
 					// With two slots, an odd number of different-recipient records leaves the last
@@ -307,8 +302,7 @@ namespace FireFormPDF.Forms2026
 					foreach (IForm1098 o in operableForms)
 					{
 					  Form1098 real = o as Form1098;
-					  List<FieldData> data = real.ToFieldData();
-					  fieldData.Add (data);
+					  fieldData.Add (real.ToFieldData());
 					}
 
 					var pages = FillFormsData(fieldData, 
@@ -427,8 +421,7 @@ namespace FireFormPDF.Forms2026
 				public List<IForm1098> ExtractOperableItems(List<object> objects)
 				{
 					var t = typeof (IForm1098);
-					List<IForm1098> result = objects.Where(q => t.IsAssignableFrom (q.GetType())).Select(q => (IForm1098) q).ToList();
-					return result;
+					return objects.Where(q => t.IsAssignableFrom (q.GetType())).Select(q => (IForm1098) q).ToList();
 				}
 				public Stream         PrintToPDF(List<object> forms, PrintParameters parameters)
 				{
@@ -444,8 +437,7 @@ namespace FireFormPDF.Forms2026
 					  // The same Form1098 precondition applies: any other IForm1098 gives null and
 					  // then throws.
 					  Form1098 real = o as Form1098;
-					  List<FieldData> data = real.ToFieldData();
-					  fieldData.Add (data);
+					  fieldData.Add (real.ToFieldData());
 					}
 
 					var pages = FillFormsData(fieldData, 
@@ -483,8 +475,7 @@ namespace FireFormPDF.Forms2026
 					foreach (IForm1098 o in operableForms)
 					{
 					  Form1098 real = o as Form1098;
-					  List<FieldData> data = real.ToFieldData();
-					  fieldData.Add (data);
+					  fieldData.Add (real.ToFieldData());
 					}
 
 					var pages = FillFormsData(fieldData, 
@@ -598,8 +589,7 @@ namespace FireFormPDF.Forms2026
 				public List<IForm1098> ExtractOperableItems(List<object> objects)
 				{
 					var t = typeof (IForm1098);
-					List<IForm1098> result = objects.Where(q => t.IsAssignableFrom (q.GetType())).Select(q => (IForm1098) q).ToList();
-					return result;
+					return objects.Where(q => t.IsAssignableFrom (q.GetType())).Select(q => (IForm1098) q).ToList();
 				}
 				public Stream         PrintToPDF(List<object> forms, PrintParameters parameters)
 				{
@@ -615,8 +605,7 @@ namespace FireFormPDF.Forms2026
 					  // The item must be Form1098, or the cast yields null and the following call
 					  // throws.
 					  Form1098 real = o as Form1098;
-					  List<FieldData> data = real.ToFieldData();
-					  fieldData.Add (data);
+					  fieldData.Add (real.ToFieldData());
 					}
 
 					var pages = FillFormsData(fieldData, 
@@ -654,8 +643,7 @@ namespace FireFormPDF.Forms2026
 					foreach (IForm1098 o in operableForms)
 					{
 					  Form1098 real = o as Form1098;
-					  List<FieldData> data = real.ToFieldData();
-					  fieldData.Add (data);
+					  fieldData.Add (real.ToFieldData());
 					}
 
 					var pages = FillFormsData(fieldData, 
